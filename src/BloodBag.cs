@@ -79,7 +79,7 @@ public class BloodBag : ToolInterface {
 			particleObj.SetActiveRecursively(false);
 		} else {
 			//设置喷血
-			GameObject toolCam = SelectTool.Instance.toolCam;
+			Camera toolCam = SelectTool.Instance.toolCamera;
 			particleObj.transform.position = toolCam.transform.position + toolCam.transform.forward * 5f;
 			particleObj.transform.forward = -toolCam.transform.forward;
 			particleObj.transform.particleSystem.enableEmission=false;

@@ -73,7 +73,7 @@ public class SuperStypic : ToolInterface
         }
         else
         {
-            GameObject toolCam = SelectTool.Instance.toolCam;
+            Camera toolCam = SelectTool.Instance.toolCamera;
             particleObj.transform.position = toolCam.transform.position + toolCam.transform.forward * 5;
             particleObj.transform.forward = -toolCam.transform.forward;
             particleObj.transform.particleSystem.enableEmission = false;
