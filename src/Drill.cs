@@ -202,6 +202,7 @@ public class Drill : ToolInterface {
 							curHitGo.AddComponent<Rigidbody>();
 							curHitGo.AddComponent<DestroyIfFar>();
 							curHitGo.AddComponent<DestroyIfInvisible>();
+							findNewGo = false;
 						}  			
 					} 
 				} else {	//钻不穿铁盒时生成的粒子

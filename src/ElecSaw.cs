@@ -116,7 +116,7 @@ public class ElecSaw : ToolInterface {
 		isCutOff = false;
 		transform.localEulerAngles = new Vector3(358, 12.37f, 123.15f);	//由于初始状态有问题，限制一下角度
 		curHitBody = null;
-		layerMask = (1 << 12) | (1 << 14) | (1 << 20) | (1 << 21);
+		layerMask = (1 << 12) | (1 << 14) | (1 << 20) | (1 << 21) | (1 << 28);
 		GetArmAndLegInfo();
 		startHitTime = -1;
 		sawGo = transform.GetChild(0).gameObject;
@@ -259,8 +259,8 @@ public class ElecSaw : ToolInterface {
 	protected override bool IsBadOperate ()
 	{
 		ray = Camera.mainCamera.ScreenPointToRay(Input.touches[0].position);
-		Physics.Raycast(ray, out hit, 100, (1 << 12));
-		return Vector3.Distance(hit.point, SelectTool.Instance.amputationPos) > 1.5f;
+		return Physics.Raycast(ray, out hit, 100, (1 << 12))
+			&& Vector3.Distance(hit.point, SelectTool.Instance.amputationPos) > 1.5f;
 	}
 
 	/// <summary>

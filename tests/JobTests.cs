@@ -102,6 +102,9 @@ public class JobTests : SceneTests {
 		Assert.True(Data.isKeyStepFinish);
 		Assert.Equal(lose + 5, Ui.LoseHealthVal);
 		Assert.InRange(health - Ui.CurHalth, 200, 210);
+		// Sawing the fallen limb, off the body, is no wrong operation.
+		s.Do("up", "tool ElecSaw", "down " + At(s, limb), "wait 0.2");
+		Assert.Equal(lose + 5, Ui.LoseHealthVal);
 	}
 
 	[Fact]
