@@ -52,8 +52,8 @@ public class SuperStypic : ToolInterface
         OperationCamMov.Instance.transform.eulerAngles = new Vector3(90, 180, 0);
 
         // 调整相机与小猪模型对齐
-        float xfangxiang = Vector3.Angle(OperationCamMov.Instance.transform.up, SelectTool.Instance.patientBody.transform.up);
-        OperationCamMov.Instance.transform.Rotate(Vector3.forward, xfangxiang, Space.Self);
+        float angle = Vector3.Angle(OperationCamMov.Instance.transform.up, SelectTool.Instance.patientBody.transform.up);
+        OperationCamMov.Instance.transform.Rotate(Vector3.forward, angle, Space.Self);
 
         // 调整超级止血钳的大小
         transform.localScale = Vector3.one * 1.5f;
@@ -126,8 +126,8 @@ public class SuperStypic : ToolInterface
                     DataManager.Instance.HasShowSuperStypicTutorial = true;
                     // The delay matches the effect length: 2 seconds without particles, 5 seconds
                     // with them.
-                    float param = DataManager.Instance.IsLowPerformance ? 2 : 5;
-                    StartCoroutine(DelayToMovBack(param));
+                    float delay = DataManager.Instance.IsLowPerformance ? 2 : 5;
+                    StartCoroutine(DelayToMovBack(delay));
                     if (UITutorial.Instance != null && DataManager.Instance.isShowSuperStypicTutorial)
                     {
                         UITutorial.Instance.HideGesture();
