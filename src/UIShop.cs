@@ -168,9 +168,8 @@ public class UIShop : UIPanelFunc
         // The bag button is stored on DataManager, so other code can reach it.
         DataManager.Instance.bagBtn = bagBtn.gameObject;
 
-        // The first tab is chosen only after the frame ends, and it is the aid tab despite the
-        // coroutine's name.
-        StartCoroutine(ClickSupplyBtn());
+        // The first tab, aid, is chosen only after the frame ends.
+        StartCoroutine(ClickAidBtn());
     }
 
     /// <summary>
@@ -185,7 +184,7 @@ public class UIShop : UIPanelFunc
         Platform.DisplayVideoAds(Platform.AwardType.Adrenaline);
     }
 
-    private IEnumerator ClickSupplyBtn()
+    private IEnumerator ClickAidBtn()
     {
         yield return new WaitForEndOfFrame();
         OnAidBtnClick();
@@ -215,7 +214,7 @@ public class UIShop : UIPanelFunc
         SetLabelBtnState(3);
     }
 
-    private void OnCrossBtnClick(ButtonBase BtnBase)
+    private void OnCrossBtnClick(ButtonBase btnBase)
     {
         UIManager.Instance.DisableUIPanel(UIManager.UIPanelType.Shop);
     }
