@@ -78,15 +78,15 @@ public class Drill : ToolInterface {
 		if (hitOrganList == null) {
 			return ;	
 		}
-		bool isCurGoInList=true;
+		bool isCurGoNotInList=true;
 		for (int i = 0; i < hitOrganList.Count; ++i) {
 			if (hit.transform.gameObject == hitOrganList[i]) {
-				isCurGoInList=false;
+				isCurGoNotInList=false;
 				break;
 			}
 		}
 		
-		if(isCurGoInList && IsBadOperate()){
+		if(isCurGoNotInList && IsBadOperate()){
 			GenerateWrongBlood(hit,15);
 			WrongOptPunish();
 			hitOrganList.Add(hit.transform.gameObject);
