@@ -46,7 +46,7 @@ public class BloodBag : ToolInterface {
 		isUsed = false;
 		
 		//播放血袋按摩血管的动画
-		GameObject xbGo = (transform.Find("XueBao").gameObject);
+		GameObject xbGo = transform.Find("XueBao").gameObject;
 		xbGo.animation["BloodBag"].wrapMode = WrapMode.PingPong;
 		xbGo.animation.Play();
 		

@@ -158,7 +158,7 @@ public class ElecSaw : ToolInterface {
 					if (startHitTime < 0) {  //记录开始截肢的时间
 						startHitTime = Time.time;
 					}		
-					float timeSinceStartHit = (Time.time) - startHitTime;	
+					float timeSinceStartHit = Time.time - startHitTime;	
 					if (timeSinceStartHit < cutDownTimeInterval) {	//等一段时间后锯下身体部分，是为了避免误操作
 						sawGo.transform.localPosition = Vector3.Lerp(Vector3.zero, tarPos,timeSinceStartHit/cutDownTimeInterval);						
 					} else {

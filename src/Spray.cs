@@ -48,8 +48,8 @@ public class Spray : ToolInterface
         {
             // Converts the main-camera world point to screen space, then into UI camera space with
             // z flattened so the gesture sits on the UI plane.
-            Vector3 tmp = Camera.mainCamera.WorldToScreenPoint(BloodParticleMgr.Instance.organBloodList[1].transform.position);
-            Vector3 worldBlood = UICamera.currentCamera.ScreenToWorldPoint(tmp);
+            Vector3 screenPos = Camera.mainCamera.WorldToScreenPoint(BloodParticleMgr.Instance.organBloodList[1].transform.position);
+            Vector3 worldBlood = UICamera.currentCamera.ScreenToWorldPoint(screenPos);
             worldBlood.z = 0;
             UITutorial.Instance.SetClickGesture(UITutorial.Instance.transform.InverseTransformPoint(worldBlood), null);
         }

@@ -125,8 +125,8 @@ public class Syrine : ToolInterface
         injectFinish = false;
         if (DataManager.Instance.curLevelIndex < 0)
         {
-            Vector3 temp = UICamera.currentCamera.ScreenToWorldPoint(SelectTool.Instance.TutorialScreenPos);
-            localPos = UITutorial.Instance.transform.InverseTransformPoint(temp);
+            Vector3 worldPos = UICamera.currentCamera.ScreenToWorldPoint(SelectTool.Instance.TutorialScreenPos);
+            localPos = UITutorial.Instance.transform.InverseTransformPoint(worldPos);
             localPos.z = 0;
             if (UITutorial.Instance.curTutorialStep == UITutorial.TutorialStep.SelectSyrine)
             {
@@ -206,7 +206,7 @@ public class Syrine : ToolInterface
 
     protected override bool IsBadOperate()
     {
-        return !(hit.transform.gameObject.layer == 12);
+        return hit.transform.gameObject.layer != 12;
     }
 
     /// <summary>
